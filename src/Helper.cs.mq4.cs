@@ -154,7 +154,7 @@ public class Helper : MonoBehaviour
 			{
 				// Square side is a quarter of screen height. At 720 px high that is 180, with y =
 				// 720*0.75*0.5-100 = 170.
-				this.active3DObj = GUI3D.Create(transform, new Rect(((float)Screen.width - (float)Screen.height * Helper.objectScreenSize) * 0.5f, (float)Screen.height * (1f - Helper.objectScreenSize) * 0.5f - 100f, (float)Screen.height * Helper.objectScreenSize, (float)Screen.height * Helper.objectScreenSize), AlignmentTypes.LowerCenter, 3f);
+				this.active3DObj = new GUI3DObject(transform, new Rect(((float)Screen.width - (float)Screen.height * Helper.objectScreenSize) * 0.5f, (float)Screen.height * (1f - Helper.objectScreenSize) * 0.5f - 100f, (float)Screen.height * Helper.objectScreenSize, (float)Screen.height * Helper.objectScreenSize), AlignmentTypes.LowerCenter, 3f);
 				this.active3DObj.transform.gameObject.AddComponent<Rotator>().axis = new Vector3(0f, 0f, -1f);
 				this.active3DObj.transform.Rotate(new Vector3(-15f, 0f, -15f), Space.Self);
 				Vector3 vector = Screen.WorldToScreenPoint(this.active3DObj.transform.renderer.bounds.center);
@@ -217,7 +217,7 @@ public class Helper : MonoBehaviour
 					rect.x = (float)Screen.width * 0.5f + 512f - Helper.unitSize;
 					vector2.z = 30f;
 				}
-				this.active3DObj = GUI3D.Create(transform, rect, AlignmentTypes.LowerCenter, 3f);
+				this.active3DObj = new GUI3DObject(transform, rect, AlignmentTypes.LowerCenter, 3f);
 				if (!Global.isHealthBars)
 				{
 					Renderer[] componentsInChildren = this.active3DObj.transform.GetComponentsInChildren<Renderer>();

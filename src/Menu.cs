@@ -139,7 +139,7 @@ public class Menu : MonoBehaviour
 			inport = achieveAdd.GetInportance()*1;
 			// basicWorld entries are added without a collision check, so two with equal importance
 			// make SortedList.Add throw ArgumentException.
-			if (achieveAdd.type == AchieveType.basicWorld)
+			if (achieveAdd.type == AchieveTypes.basicWorld)
 				achievements.Add(inport, new GUIAchieve(achieveAdd));
 			else
 			{

@@ -3,7 +3,7 @@ using System.Collections;
 
 /// <summary>
 /// Pause menu: takes control, slows time, shows a unit portrait and offers resume, load, settings,
-/// feedback and exit.
+/// feedback, the tutorial and exit.
 /// </summary>
 public class MenuGame : MonoBehaviour
 {
@@ -192,6 +192,17 @@ public class MenuGame : MonoBehaviour
 		{
 			SoundMaster.PlayUISound(Defaults.instance.soundButtonPress);
 			ButtonReport();
+		}
+
+		pos.y += buttonMargin;
+		GUI.SetNextControlName("menu" + lng_showHelp);
+		if (GUI.Button(pos, lng_showHelp) ||
+			Joystick.IsButton(pos, "menu" + lng_showHelp))
+		{
+			SoundMaster.PlayUISound(Defaults.instance.soundButtonPress);
+			DestroyMenuGame();
+			this.gameObject.AddComponent<MenuTuition>().isFromGameMenu = true;
+			return;
 		}
 
 		pos.y += buttonMargin;
