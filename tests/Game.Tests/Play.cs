@@ -17,6 +17,13 @@ static class Play
 	/// <summary>A fresh start in a scene, with no saves and the default settings.</summary>
 	public static void Start(string level, params string[] profiles)
 	{
+		Reset(profiles);
+		Load(level);
+	}
+
+	/// <summary>No saves but the given profiles' folders, the first one chosen; default settings.</summary>
+	public static void Reset(params string[] profiles)
+	{
 		Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
 		if (Directory.Exists("save")) Directory.Delete("save", true);
 		File.Delete("feedback.txt");
@@ -27,10 +34,15 @@ static class Play
 		ClientSQL.SetConfigParam("smtpPort", "25");
 		ClientSQL.SaveConfigParams();
 		HeroItems.ReLoadProgress();
+		Global.difficultLevel = DifficultTypes.Normal;
 		Time.timeScale = 1f;
 		PlayerLoop.isQuit = false;
 		PlayerLoop.exceptions.Clear();
 		PlayerLoop.BuildScene = Scenes.Build;
+	}
+
+	public static void Load(string level)
+	{
 		Application.LoadLevel(level);
 		Frame();
 		Frame();
@@ -45,7 +57,7 @@ static class Play
 
 	public static GUIControl Find(string text)
 	{
-		return PlayerLoop.controls.LastOrDefault(c => c.text == text || c.controlName == text);
+		return PlayerLoop.controls.LastOrDefault(c => c.text == text || c.controlName == text || c.kind == text);
 	}
 
 	public static bool Shows(string text) { return Find(text) != null; }
@@ -55,7 +67,12 @@ static class Play
 		GUIControl c = Find(text);
 		Assert.True(c != null, "no control " + text + " on the screen:\n" + string.Join("\n", PlayerLoop.controls));
 		Assert.True(c.enabled, text + " is disabled");
-		PlayerLoop.Click(c.centre);
+		ClickAt(c.centre.x, c.centre.y);
+	}
+
+	public static void ClickAt(float x, float y)
+	{
+		PlayerLoop.Click(new Vector2(x, y));
 		Frame();
 		Frame();
 	}
@@ -64,13 +81,22 @@ static class Play
 
 	public static void Key(KeyCode key) { PlayerLoop.Key(key); Frame(); }
 
-	/// <summary>Clicks a text field, empties it and types into it.</summary>
-	public static void Type(string field, string text)
+	/// <summary>Clicks the text field of that kind, empties it and types into it.</summary>
+	public static void Type(string kind, string text)
 	{
-		Click(field);
-		for (int i = Find(field).text.Length; i > 0; i--) Key(KeyCode.Backspace);
+		GUIControl field = PlayerLoop.controls.First(c => c.kind == kind);
+		PlayerLoop.Click(field.centre);
+		Frame();
+		for (int i = field.text.Length; i > 0; i--) Key(KeyCode.Backspace);
 		PlayerLoop.Type(text);
 		Frame();
+	}
+
+	/// <summary>Writes a save file of the profile.</summary>
+	public static void Save(string profile, string name, string level, int turn)
+	{
+		File.WriteAllLines("save/" + profile + "/" + name + ".dat", new string[] {
+			"level " + level, "turn " + turn, "forward " + (turn + 1), "difficult Hard", "life 1", "music music", "ambience silent" });
 	}
 
 	public static void NoErrors() { Assert.Empty(PlayerLoop.exceptions); }
