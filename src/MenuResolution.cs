@@ -185,6 +185,7 @@ public class MenuResolution : MonoBehaviour {
 			isEnabled = true; 
 		}),  new VoidFunction(() => {
 			    Screen.SetResolution(prevRes.width, prevRes.height, isPrevFullScreen);
+			    currentResNumber = supportedReses.IndexOf(prevRes);
 			    isEnabled = true;
 		}));
 	    

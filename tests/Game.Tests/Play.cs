@@ -31,7 +31,13 @@ static class Play
 		Global.lang = Languages.English;
 		Global.profile = profiles.Length > 0 ? profiles[0] : "Player";
 		Global.isHealthBars = true;
+		Global.isShowGrid = true;
+		Global.qualityLevel = 3;
 		ClientSQL.SetConfigParam("smtpPort", "25");
+		SoundMaster.MusicVolume = 0.5f;
+		SoundMaster.EffectsVolume = 0.8f;
+		ClientSQL.SetConfigParam("musicVolume", "0.5");
+		ClientSQL.SetConfigParam("sfxVolume", "0.8");
 		ClientSQL.SaveConfigParams();
 		HeroItems.ReLoadProgress();
 		Global.difficultLevel = DifficultTypes.Normal;
