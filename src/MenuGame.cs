@@ -304,10 +304,12 @@ public class MenuGame : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Undoes everything Start did: control, pause, GUI visibility and the 3D portrait.
+	/// Undoes everything Start did: the resize handler, control, pause, GUI visibility and the 3D
+	/// portrait.
 	/// </summary>
 	void DestroyMenuGame()
 	{
+		Screen.ScreenResized -= OnScreenResizeHandler;
 		Engine.FreeControll();
 		SetPauseState(false);
 		Engine.isShowGUI = true;

@@ -309,6 +309,7 @@ public class MenuLoad : MenuGame {
 	}
 
 	void DestroyMenu () {
+		Screen.ScreenResized -= OnScreenResizeHandler;
 		Engine.FreeControll();
 		Engine.isShowGUI = true;
 		SetPauseState(false);

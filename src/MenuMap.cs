@@ -49,6 +49,7 @@ public class MenuMap : MenuGame {
 	}
 
 	void DestroyMenuMap () {
+		Screen.ScreenResized -= OnScreenResizeHandler;
 		Engine.FreeControll();
 		SetPauseState(false);
 		Destroy(this);

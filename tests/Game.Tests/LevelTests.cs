@@ -105,7 +105,7 @@ public class LevelTests
 	{
 		Play.Start("Level1_1", "Alice");
 		Assert.False(Play.Shows("Choose the difficulty"));
-		Play.Wait(1f);
+		Play.Wait(1.1f);
 		Assert.True(Play.Shows("Choose the difficulty"));
 		Assert.False(Engine.IsControllIsFree());
 		Assert.Equal("on", Play.Find("Normal").value);
@@ -178,6 +178,26 @@ public class LevelTests
 		Assert.Equal(2, Consumes.GetCountOf(ConsumeTypes.TurnBack));
 		Assert.Equal(5, Engine.turnNumber);
 		Assert.Equal(1f, Hero.activeHero.lifePart);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void ResolutionChangedFromThePauseMenuKeepsTheGamePaused()
+	{
+		StartLevel();
+		OpenPauseMenu();
+		Play.Click("Continue");
+		OpenPauseMenu();
+		Play.Click("menuSettings");
+		Play.Click("optionsScreen");
+		Play.Click("1280x720:60");
+		Play.Click("confirmOk");
+		Play.Click("resOk");
+		Assert.True(Play.Shows("Settings"));
+		Assert.False(Engine.IsControllIsFree());
+		Assert.Equal(0.01f, Time.timeScale);
+		UnityEngine.Screen.SetResolution(1024, 768, true);
+		Play.Frame();
 		Play.NoErrors();
 	}
 

@@ -42,6 +42,7 @@ static class Play
 		HeroItems.ReLoadProgress();
 		Global.difficultLevel = DifficultTypes.Normal;
 		Time.timeScale = 1f;
+		Time.time = 0f;
 		PlayerLoop.isQuit = false;
 		PlayerLoop.exceptions.Clear();
 		PlayerLoop.BuildScene = Scenes.Build;
