@@ -32,6 +32,19 @@ public class MainMenuTests
 		Play.NoErrors();
 	}
 
+	[Fact]
+	public void JoystickMovesTheFocusAndPresses()
+	{
+		Play.Start("MainMenu");
+		Play.Key(KeyCode.Space);
+		Play.Frame();
+		Play.Press("JoystickDown");
+		Play.Press("JoystickDown");
+		Play.Press("JoystickA");
+		Assert.True(Play.Shows("New profile"));
+		Play.NoErrors();
+	}
+
 	static Achieve Achieve(string name, AchieveTypes type, int progress)
 	{
 		Achieve a = new Achieve();
