@@ -85,7 +85,6 @@ namespace UnityEngine
 	public class Animation : Behaviour
 	{
 		Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
-		List<string> queued = new List<string>();
 
 		public AnimationState this[string name] { get { AnimationState s; states.TryGetValue(name, out s); return s; } }
 
@@ -107,7 +106,8 @@ namespace UnityEngine
 			return true;
 		}
 		public void CrossFade(string animation, float fadeLength) { Play(animation); }
-		public void PlayQueued(string animation) { queued.Add(animation); }
+		/// <summary>Clips have no length here, so the current one never ends and a queued one never starts.</summary>
+		public void PlayQueued(string animation) { }
 
 		internal override void CopyFrom(Component source)
 		{

@@ -61,7 +61,6 @@ namespace UnityEngine
 		bool active = true;
 		public Transform transform;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -70,7 +69,6 @@ namespace UnityEngine
 			transform = AddComponent<Transform>();
 		}
 
-		public bool activeSelf { get { return active; } }
 		public bool activeInHierarchy { get { return active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
 		public void SetActive(bool value) { active = value; }
 
