@@ -34,11 +34,10 @@ public class Unit : MonoBehaviour
 			SetColor(new Color(1f, lifePart, lifePart));
 	}
 
+	/// <summary>Takes the unit out of the engine's units; the flag is the turn engine's own and plays no part here.</summary>
 	public void RemoveFromArrays(bool isDestroy)
 	{
 		Engine.activeUnits.Remove(this);
-		if (isDestroy)
-			Destroy(gameObject);
 	}
 
 	/// <summary>The selection backlight: the rect doubled about its centre.</summary>
