@@ -118,19 +118,19 @@ public class MenuProfile : MonoBehaviour
 			GUI.enabled = !isMessage;
 			
 			pos.y +=180;
+			Event e = Event.current;
+			// The first mouse press in the name field clears the suggested name. isTextClick is never
+			// reset here, so this happens once per component.
+			if ( e.type == EventType.MouseDown && pos.Contains(e.mousePosition) && ! isTextClick ) {
+				newProfile = string.Empty;
+				isTextClick  = true;
+			}
+			
 			// The typed text goes through StringUtils.getFileName every frame, before it is ever
 			// used as a directory name.
 			newProfile =   StringUtils.getFileName( GUI.TextField(pos, newProfile) );
 			
-			Event e = Event.current;
 			if ( e.keyCode == KeyCode.Return ) ButtonCreateProfile();
-			
-			// The first mouse press clears the suggested name. isTextClick is never reset here, so
-			// this happens once per component.
-			if ( e.type == EventType.MouseDown && ! isTextClick ) {
-				newProfile = string.Empty;
-				isTextClick  = true;
-			}
 			
 			pos.y +=buttonVertMargin;
 			GUI.SetNextControlName ( "profileOk" );

@@ -13,8 +13,8 @@ public class ProfileTests
 		Assert.Equal("on", Play.Find("Alice").value);
 
 		Play.Click("profileCreate");
-		// The first press outside the field clears the suggested name.
-		Play.ClickAt(200, 200);
+		// The first press in the field clears the suggested name.
+		Play.Click("TextField");
 		Assert.Equal("", Play.Find("TextField").text);
 		Play.Type("TextField", "Bob");
 		Play.Click("profileOk");
@@ -25,7 +25,6 @@ public class ProfileTests
 
 		Play.Click("Hello, Bob! Do you want to change the profile?");
 		Play.Click("profileCreate");
-		Play.ClickAt(200, 200);
 		Play.Type("TextField", "Alice");
 		Play.Click("profileOk");
 		Assert.True(Play.Shows("This profile exists already"));
@@ -54,9 +53,11 @@ public class ProfileTests
 		Play.Key(KeyCode.Space);
 		Play.Click("Play");
 		Assert.True(Play.Shows("New profile"));
-		Play.Type("TextField", "Carol");
-		Play.Key(KeyCode.Return);
-		Assert.Equal("Carol", Global.profile);
+		string suggested = Play.Find("TextField").text;
+		Assert.NotEqual("", suggested);
+		Play.Click("profileOk");
+		Assert.Equal(suggested, Global.profile);
+		Assert.True(Directory.Exists("save/" + suggested));
 		Play.Wait(1.1f);
 		Assert.Equal("Level0", Application.loadedLevelName);
 		Assert.Equal(DifficultTypes.Easy, Global.difficultLevel);
