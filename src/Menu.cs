@@ -137,10 +137,11 @@ public class Menu : MonoBehaviour
 			if (achieveAdd.GetDifficult()<=0)
 				continue;
 			inport = achieveAdd.GetInportance()*1;
-			// basicWorld entries are added without a collision check, so two with equal importance
-			// make SortedList.Add throw ArgumentException.
 			if (achieveAdd.type == AchieveTypes.basicWorld)
+			{
+				while (achievements.ContainsKey(inport)) inport += 0.01f;
 				achievements.Add(inport, new GUIAchieve(achieveAdd));
+			}
 			else
 			{
 				// Equal importance values are nudged up by 0.01 until unique, e.g. 5, 5, 5 become
@@ -449,8 +450,10 @@ public class Menu : MonoBehaviour
 	{
 		// если уже висит меню подтверждения не добавляем новое
 		if (GetComponent<MenuConfirm>() == null)
+		{
+			isMessage = true;
 			MenuConfirm.Create(lng_msgExit, lng_exit, gameObject, GUI.depth - 1, ButtonExitGame, delegate() { isMessage = false; });
-
+		}
 	}
 
 	void ButtonChangeLang()

@@ -23,8 +23,10 @@ public class MainMenuTests
 
 		Play.Click("menuExit");
 		Assert.True(Play.Shows("Do you really want to quit the game?"));
+		Assert.False(Play.Find("Play").enabled);
 		Play.Click("Cancel");
 		Assert.False(Play.Shows("Do you really want to quit the game?"));
+		Assert.True(Play.Find("Play").enabled);
 		Assert.False(PlayerLoop.isQuit);
 		Play.Click("menuExit");
 		Play.Click("Exit");
@@ -68,7 +70,9 @@ public class MainMenuTests
 
 		Play.Reset();
 		Dictionary<string, Achieve> achieves = new Dictionary<string, Achieve>();
+		// Two of equal rank.
 		achieves["World"] = Achieve("World", AchieveTypes.basicWorld, 3);
+		achieves["Sea"] = Achieve("Sea", AchieveTypes.basicWorld, 3);
 		for (int i = 1; i <= 5; i++)
 			achieves["Goblins" + i] = Achieve("Goblins" + i, AchieveTypes.CollectSatisfaction, i * 2);
 		achieves["Unreached"] = Achieve("Unreached", AchieveTypes.CollectSatisfaction, 0);
@@ -77,10 +81,10 @@ public class MainMenuTests
 		Play.Key(KeyCode.Space);
 		Play.Click("Achievements");
 		List<GUIControl> shown = PlayerLoop.controls.Where(c => c.controlName != null && c.controlName.StartsWith("achieve")).ToList();
-		Assert.Equal(6, shown.Count);
+		Assert.Equal(7, shown.Count);
 		Assert.Equal(2, shown.Count(c => c.rect.x == 20));
 		Assert.Equal(3, shown.Count(c => c.rect.x == 104));
-		Assert.Equal("World", shown.Single(c => c.rect.x == 1024 - 168).text);
+		Assert.Equal(new[] { "Sea", "World" }, shown.Where(c => c.rect.x == 1024 - 168).Select(c => c.text).OrderBy(t => t));
 		// The most advanced is drawn lowest in the left column, the rest go right.
 		Assert.Equal("Goblins5", shown.Where(c => c.rect.x == 20).OrderByDescending(c => c.rect.y).First().text);
 		Assert.Equal("Goblins3", shown.Where(c => c.rect.x == 104).OrderByDescending(c => c.rect.y).First().text);
