@@ -7,7 +7,7 @@ using UnityEngine;
 /// <summary>
 /// The level's engine. It holds the control lock, the GUI flags, the turn numbers and the units,
 /// and writes and reads the save files in the profile folder. The pause menu and the map open on
-/// the virtual buttons Menu and Map while the control is free.
+/// the virtual buttons Menu and Map while the control is free, the map only while the hero lives.
 /// </summary>
 public class Engine : MonoBehaviour
 {
@@ -56,7 +56,7 @@ public class Engine : MonoBehaviour
 			return;
 		if (Input.GetButtonDown("Menu"))
 			gameObject.AddComponent<MenuGame>();
-		else if (Input.GetButtonDown("Map"))
+		else if (Input.GetButtonDown("Map") && Hero.activeHero.lifePart > 0)
 			gameObject.AddComponent<MenuMap>();
 	}
 

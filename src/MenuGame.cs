@@ -59,14 +59,12 @@ public class MenuGame : MonoBehaviour
 		int i = 0;
 		do
 		{
-			i++;
 			etalon = Engine.activeUnits[Random.Range(0, Engine.activeUnits.Count)];
 			if (etalon.team != TeamTypes.Boss && (etalon is Hero) == false && etalon.collider)
 				break;
+			i++;
 		}
 		while (i < 10);
-		// The loop exits with i equal to 10 both when it runs out and when the tenth try succeeds,
-		// so a tenth-try match is still replaced.
 		if (i >= 10)
 		{
 			etalon = Serializer.GetUnitEtalon("Dwarf4_2blaster2");

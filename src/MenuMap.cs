@@ -2,6 +2,8 @@ using UnityEngine;
 
 public class MenuMap : MenuGame {
 	string lng_map = ClientSQL.GetTranslate(@"Карта");
+	// The map's own button size, so the one the pause menu shares keeps its width.
+	new Vector2 buttonSize = MenuGame.buttonSize;
 
 	bool[] enableds;
 	string[] levels = System.Enum.GetNames(typeof(LevelTypes));
@@ -52,6 +54,8 @@ public class MenuMap : MenuGame {
 		Screen.ScreenResized -= OnScreenResizeHandler;
 		Engine.FreeControll();
 		SetPauseState(false);
+		Engine.isShowGUI = true;
+		DestroyFoto();
 		Destroy(this);
 	}
 }

@@ -97,6 +97,17 @@ public class LevelTests
 		Assert.False(Play.Shows("MapAlice"));
 		Assert.True(Engine.IsControllIsFree());
 		Assert.Equal(1f, Time.timeScale);
+		Assert.True(Engine.isShowGUI);
+		Assert.Empty(Camera.main.GetComponentsInChildren<Renderer>());
+		// The pause menu's buttons keep their size after the map.
+		OpenPauseMenu();
+		Assert.Equal(260f, Play.Find("menuContinue").rect.width);
+		Play.Click("Continue");
+		// A dead hero gets no map, which could not be closed.
+		Hero.activeHero.lifePart = 0f;
+		Play.Press("Map");
+		Assert.False(Play.Shows("MapAlice"));
+		Assert.True(Engine.IsControllIsFree());
 		Play.NoErrors();
 	}
 
