@@ -17,14 +17,14 @@ public class Consumes : MonoBehaviour
 		return HeroItems.counts[(int)type];
 	}
 
-	/// <summary>Takes one if any is left and applies it: TurnBack reloads the level from save.dat.</summary>
+	/// <summary>Applies one if any is left and takes it once it worked: TurnBack reloads the level from save.dat.</summary>
 	public void ButtonUseConsume(ConsumeTypes type)
 	{
 		if (GetCountOf(type) <= 0)
 			return;
+		if (type == ConsumeTypes.TurnBack && !Engine.LoadFrom(MenuLoad.savePath + Global.profile + "/save.dat"))
+			return;
 		HeroItems.counts[(int)type]--;
 		HeroItems.Save();
-		if (type == ConsumeTypes.TurnBack)
-			Engine.LoadFrom(MenuLoad.savePath + Global.profile + "/save.dat");
 	}
 }

@@ -45,6 +45,9 @@ public class Engine : MonoBehaviour
 			Hero.activeHero.lifePart = float.Parse(loadedState["life"]);
 			music = loadedState["music"];
 			ambience = loadedState["ambience"];
+			string hero;
+			if (loadedState.TryGetValue("hero", out hero))
+				Hero.activeHero.name = hero;
 		}
 		loadedState = null;
 		isNotLoadFromStream = false;
@@ -96,7 +99,7 @@ public class Engine : MonoBehaviour
 	{
 		File.WriteAllLines(path, new string[] {
 			"level " + level, "turn " + turn, "forward " + forward, "difficult " + Global.difficultLevel,
-			"life " + life, "music " + musicName, "ambience " + ambienceName });
+			"life " + life, "music " + musicName, "ambience " + ambienceName, "hero " + Hero.activeHero.name });
 	}
 
 	public static void SaveCurrent()

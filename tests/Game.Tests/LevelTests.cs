@@ -140,8 +140,10 @@ public class LevelTests
 		Assert.Equal("on", Play.Find("weaponBlaster").value);
 		Play.Click("Take");
 		Assert.Equal(0, Engine.GetProgressFromFile("save/Alice/levelStart.dat"));
-		Assert.True(File.Exists("save/Alice/chapter.dat"));
+		Assert.Contains("hero HeroBlaster", File.ReadAllLines("save/Alice/levelStart.dat"));
+		Assert.Contains("hero HeroBlaster", File.ReadAllLines("save/Alice/chapter.dat"));
 		Assert.Equal("Level1_1", Application.loadedLevelName);
+		Assert.Equal("HeroBlaster", Hero.activeHero.name);
 		Play.NoErrors();
 	}
 
@@ -176,7 +178,7 @@ public class LevelTests
 	public void DeadHeroUndoesATurn()
 	{
 		StartLevel();
-		Play.Save("Alice", "save", "Level0", 5);
+		File.WriteAllText("save/Alice/save.dat", "unreadable");
 		HeroItems.CreateNewProfileFile("Alice", null);
 		HeroItems.ReLoadProgress();
 		Hero.activeHero.lifePart = 0f;
@@ -184,6 +186,10 @@ public class LevelTests
 		OpenPauseMenu();
 		Assert.False(Play.Find("menuContinue").enabled);
 		Play.Click("menuLoad");
+		// A save that can't be read spends nothing.
+		Play.Click("Undo turn(5)");
+		Assert.Equal(3, Consumes.GetCountOf(ConsumeTypes.TurnBack));
+		Play.Save("Alice", "save", "Level0", 5);
 		Play.Click("Undo turn(5)");
 		Play.Frame();
 		Assert.Equal(2, Consumes.GetCountOf(ConsumeTypes.TurnBack));
