@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// Menu control by gamepad: JoystickUp and JoystickDown move the focus among the controls met
 /// inside the current box last frame, JoystickA presses the focused one, JoystickLeft and
-/// JoystickRight step a focused slider or grid.
+/// JoystickRight step a focused slider or grid; a disabled control (GUI.enabled false) does nothing.
 /// </summary>
 public static class Joystick
 {
@@ -35,14 +35,14 @@ public static class Joystick
 
 	static int Step(string name)
 	{
-		if (focused != name) return 0;
+		if (focused != name || !GUI.enabled) return 0;
 		return Input.GetButtonDown("JoystickRight") ? 1 : Input.GetButtonDown("JoystickLeft") ? -1 : 0;
 	}
 
 	public static bool IsButton(Rect rect, string name)
 	{
 		Meet(rect, name);
-		return focused == name && Input.GetButtonDown("JoystickA");
+		return GUI.enabled && focused == name && Input.GetButtonDown("JoystickA");
 	}
 
 	public static float Slider(Rect rect, float value, float step, float min, float max, GUIStyle slider, GUIStyle thumb, bool isEnabled, int order, string name)

@@ -55,8 +55,11 @@ public static class Scenes
 		batIn = new AudioClip("batMoveIn", 0.5f);
 		batOut = new AudioClip("batMoveOut", 0.5f);
 		batWing = new AudioClip("batWing", 0.1f);
-		PlayerLoop.Register("Textures/flagEnglish", Texture("flagEnglish"));
-		PlayerLoop.Register("Textures/dwarfEasy", Texture("dwarfEasy"));
+		foreach (string lang in System.Enum.GetNames(typeof(Languages)))
+			PlayerLoop.Register("Textures/flag" + lang, Texture("flag" + lang));
+		foreach (string difficult in System.Enum.GetNames(typeof(DifficultTypes)))
+			foreach (string art in new string[] { "dwarf", "enemy" })
+				PlayerLoop.Register("Textures/" + art + difficult, Texture(art + difficult));
 		for (int i = 1; i <= 3; i++)
 			PlayerLoop.Register("Textures/help" + i, Texture("help" + i));
 		PlayerLoop.Prefab(delegate

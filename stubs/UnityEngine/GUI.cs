@@ -104,7 +104,7 @@ namespace UnityEngine
 		public static Color color = Color.white;
 		public static Matrix4x4 matrix = Matrix4x4.identity;
 		static GUISkin currentSkin;
-		static string nextName;
+		internal static string nextName;
 		internal static int textFieldCount;
 
 		public static GUISkin skin

@@ -119,6 +119,7 @@ namespace UnityEngine
 				GUI.color = Color.white;
 				GUI.depth = 0;
 				GUI.textFieldCount = 0;
+				GUI.nextName = null;
 				b.Call("OnGUI");
 				b.guiDepth = GUI.depth;
 			}

@@ -120,6 +120,7 @@ public class LevelTests
 		Assert.True(Play.Shows("Choose the difficulty"));
 		Assert.False(Engine.IsControllIsFree());
 		Assert.Equal("on", Play.Find("Normal").value);
+		Assert.True(Play.Shows("dwarfNormal") && Play.Shows("enemyNormal"));
 		Play.Click("Easy");
 		Assert.Equal(DifficultTypes.Easy, Global.difficultLevel);
 		Assert.True(Play.Shows("Easy: the goblins are still asleep."));

@@ -42,6 +42,11 @@ public class MainMenuTests
 		Play.Frame();
 		Play.Press("JoystickDown");
 		Play.Press("JoystickDown");
+		// Under the exit question the focused Play is disabled: A does nothing.
+		Play.Click("menuExit");
+		Play.Press("JoystickA");
+		Assert.False(Play.Shows("New profile"));
+		Play.Click("Cancel");
 		Play.Press("JoystickA");
 		Assert.True(Play.Shows("New profile"));
 		Play.NoErrors();
@@ -141,6 +146,7 @@ public class MainMenuTests
 		Assert.True(Play.Shows("Load"));
 		Assert.False(Play.Shows("Play"));
 		Play.Wait(0.5f);
+		Assert.False(Play.Shows("menuOptions"));
 		Assert.Equal("MainMenu", Application.loadedLevelName);
 		Play.Wait(0.6f);
 		Assert.Equal("Credits", Application.loadedLevelName);
