@@ -123,6 +123,8 @@ public class Helper : MonoBehaviour
 
 	private void NextMessage()
 	{
+		// The previous message's text coroutine is stopped so it does not type into this one.
+		base.StopCoroutine("UpdateDisplayText");
 		// AddMessage enqueues into all five queues together and this dequeues from all five, so
 		// they stay the same length and index-aligned; a message must never be added to only some
 		// of them.
@@ -137,13 +139,13 @@ public class Helper : MonoBehaviour
 		{
 			if (this.isActiveByHelper)
 			{
-				base.StartCoroutine(this.UpdateDisplayText(0f));
+				base.StartCoroutine("UpdateDisplayText", 0f);
 			}
 			else
 			{
 				// The 0.7 s delay gives the bat's arrival animation time to play before letters
 				// appear.
-				base.StartCoroutine(this.UpdateDisplayText(0.7f));
+				base.StartCoroutine("UpdateDisplayText", 0.7f);
 				this.SetBatAnimationSpeed(5);
 				base.animation.CrossFade("AniBatArrive", 0.1f);
 				base.animation.PlayQueued("AniBatWaiting");
@@ -185,12 +187,12 @@ public class Helper : MonoBehaviour
 			if (this.isActiveByHelper)
 			{
 				// Leaving helper mode delays the text 0.5 s while the bat flies out.
-				base.StartCoroutine(this.UpdateDisplayText(0.5f));
+				base.StartCoroutine("UpdateDisplayText", 0.5f);
 				this.ShowsHelperDepart();
 			}
 			else
 			{
-				base.StartCoroutine(this.UpdateDisplayText(0f));
+				base.StartCoroutine("UpdateDisplayText", 0f);
 			}
 			this.isActiveByHelper = false;
 			if (transform)

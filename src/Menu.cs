@@ -371,16 +371,16 @@ public class Menu : MonoBehaviour
 					rtMenu.y -= rtMenu.width + 24;
 				}
 
-				if (Screen.height < 600)
-				{
-					GUIUtility.ScaleAroundPivot(new Vector2(1/scale, 1/scale), new Vector2(0, Screen.height));
-					GUIUtility.ScaleAroundPivot(new Vector2(scale, scale), new Vector2(Screen.width, Screen.height));
-				}
 				rtMenu = new Rect(104, (Screen.height - 240), 64, 64);
 				foreach(GUIAchieve ga in achievementsRight.Values)
 				{
 					isMessage |= ga.GUIDrawAchieve(rtMenu, gameObject, GUI.depth - 2);
 					rtMenu.y -= rtMenu.width + 24;
+				}
+				if (Screen.height < 600)
+				{
+					GUIUtility.ScaleAroundPivot(new Vector2(1/scale, 1/scale), new Vector2(0, Screen.height));
+					GUIUtility.ScaleAroundPivot(new Vector2(scale, scale), new Vector2(Screen.width, Screen.height));
 				}
 				rtMenu = new Rect((Screen.width - 168), (Screen.height - 240), 64, 64);
 				foreach(GUIAchieve ga in achievements.Values)

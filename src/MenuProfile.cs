@@ -130,7 +130,7 @@ public class MenuProfile : MonoBehaviour
 			// used as a directory name.
 			newProfile =   StringUtils.getFileName( GUI.TextField(pos, newProfile) );
 			
-			if ( e.keyCode == KeyCode.Return ) ButtonCreateProfile();
+			if ( e.type == EventType.KeyDown && e.keyCode == KeyCode.Return && !isMessage ) ButtonCreateProfile();
 			
 			pos.y +=buttonVertMargin;
 			GUI.SetNextControlName ( "profileOk" );
@@ -299,6 +299,7 @@ public class MenuProfile : MonoBehaviour
 			// Recursive delete of the whole profile folder. The list is refreshed and the
 			// selection cleared whether or not it succeeded.
 			Directory.Delete(MenuLoad.savePath + profiles[selectItem], true);	
+			isMessage = false;
 		} catch (Exception e) {
 			isMessage = true;
 			MenuInfo.Create("Can't delete profile " + profiles[selectItem] + " " + e.Message, gameObject, GUI.depth - 1, new VoidFunction(ButtonMsgOk));
@@ -306,7 +307,6 @@ public class MenuProfile : MonoBehaviour
 		
 		UpdateProfileList();
 		selectItem = -1;
-		isMessage = false;
 	}
 	
 	void ButtonNewProfile() {

@@ -110,7 +110,7 @@ public class MenuResolution : MonoBehaviour {
 	        SoundMaster.PlayUISound(Defaults.instance.soundButtonPress);
 	        // The coroutine captures the old resolution and mode before SetResolution changes
 	        // them, so it can revert.
-	        StartCoroutine(ConfirmNewRes(GUI.depth - 1, supportedReses[currentResNumber], Screen.fullScreen));
+	        StartCoroutine(ConfirmNewRes(GUI.depth - 1, SetScreenResolution.GetCurrentResolution(), Screen.fullScreen));
 	        Screen.SetResolution(supportedReses[selNum].width, supportedReses[selNum].height, Screen.fullScreen);
 	        currentResNumber = selNum;
 	    }
@@ -132,7 +132,7 @@ public class MenuResolution : MonoBehaviour {
 		if ( (! Screen.fullScreen)  != GUI.Toggle(r, !Screen.fullScreen, string.Empty ) ||  Joystick.IsButton( r , "resWindowed" )  ) {
 		    if ( ! Screen.fullScreen) SoundMaster.PlayUISound(Defaults.instance.soundButtonPress);
 		    else SoundMaster.PlayUISound(Defaults.instance.soundButtonUndo);
-		    StartCoroutine(ConfirmNewRes(GUI.depth - 1, supportedReses[currentResNumber], Screen.fullScreen));
+		    StartCoroutine(ConfirmNewRes(GUI.depth - 1, SetScreenResolution.GetCurrentResolution(), Screen.fullScreen));
 			ChangeFullScreen();
 		}
 		
@@ -185,7 +185,7 @@ public class MenuResolution : MonoBehaviour {
 			isEnabled = true; 
 		}),  new VoidFunction(() => {
 			    Screen.SetResolution(prevRes.width, prevRes.height, isPrevFullScreen);
-			    currentResNumber = supportedReses.IndexOf(prevRes);
+			    currentResNumber = Math.Max(0, supportedReses.IndexOf(prevRes));
 			    isEnabled = true;
 		}));
 	    

@@ -265,6 +265,8 @@ namespace UnityEngine
 
 		public void StartCoroutine(string methodName) { Run((IEnumerator)Message(methodName).Invoke(this, null), methodName); }
 
+		public void StartCoroutine(string methodName, object value) { Run((IEnumerator)GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(this, new object[] { value }), methodName); }
+
 		void Run(IEnumerator routine, string methodName)
 		{
 			PlayerLoop.Coroutine c = new PlayerLoop.Coroutine();

@@ -29,6 +29,11 @@ public class ProfileTests
 		Play.Click("profileOk");
 		Assert.True(Play.Shows("This profile exists already"));
 		Play.Click("infoOk");
+		// Return with a taken name opens one message, and no more while it is open.
+		Play.Key(KeyCode.Return);
+		Play.Key(KeyCode.Return);
+		Assert.Single(PlayerLoop.controls, c => c.controlName == "infoOk");
+		Play.Click("infoOk");
 		Play.Click("profileCancel");
 
 		Play.Click("Alice");
