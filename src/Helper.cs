@@ -1,4 +1,3 @@
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using GUI3D;
@@ -58,16 +57,16 @@ public class Helper : MonoBehaviour
 		GUI.skin = Global.activeObj.gameSkin;
 		// Height comes from the full message, not the shown part, so the box does not grow while
 		// letters appear. At 1280 px wide, x = 640-490+200 = 350, and on the right side it is 180.
-		Rect position = new Rect((float)Screen.width * 0.5f - 490f + Helper.unitSize, 20f, 750f, GUI.skin.GetStyle("HelperText").CalcHeight(this.contFullMessage, 750f));
+		Rect position = new Rect(Screen.width * 0.5f - 490f + Helper.unitSize, 20f, 750f, GUI.skin.GetStyle("HelperText").CalcHeight(this.contFullMessage, 750f));
 		// Only enemy speech without the bat sits at the top. Everything else sits 80 px above the
 		// bottom edge.
 		if (!this.isEnemySpeech || this.isActiveByHelper)
 		{
-			position.y = (float)(Screen.height - 80) - position.height;
+			position.y = Screen.height - 80 - position.height;
 		}
 		if (this.isRight)
 		{
-			position.x = (float)Screen.width * 0.5f + 490f - Helper.unitSize - position.width;
+			position.x = Screen.width * 0.5f + 490f - Helper.unitSize - position.width;
 		}
 		if (GUI.Button(position, this.displayString, GUI.skin.GetStyle("HelperText")))
 		{
@@ -93,10 +92,10 @@ public class Helper : MonoBehaviour
 		{
 			Engine.GetControll();
 			Engine.isShowGUI = false;
-			this.OnGui = (VoidFunction)Delegate.Combine(this.OnGui, new VoidFunction(this.GUIDrawFilm));
-			this.OnUpdate = (VoidFunction)Delegate.Combine(this.OnUpdate, new VoidFunction(this.CheckKeyPress));
-			this.panelBottom = new GUI3DPanel(new Rect(-1f, (float)(Screen.height - 140), (float)(Screen.width + 2), 141f), 8f, this.matBottom);
-			this.panelTop = new GUI3DPanel(new Rect(-1f, -1f, (float)(Screen.width + 2), (float)this.filmTop.height), 8f, this.matTop);
+			this.OnGui += this.GUIDrawFilm;
+			this.OnUpdate += this.CheckKeyPress;
+			this.panelBottom = new GUI3DPanel(new Rect(-1f, Screen.height - 140, Screen.width + 2, 141f), 8f, this.matBottom);
+			this.panelTop = new GUI3DPanel(new Rect(-1f, -1f, Screen.width + 2, this.filmTop.height), 8f, this.matTop);
 			this.NextMessage();
 		}
 	}
@@ -118,7 +117,7 @@ public class Helper : MonoBehaviour
 
 	public void SetBatAnimationSpeed(int newSpeed)
 	{
-		base.animation["ani_bat_fly"].speed = (float)newSpeed;
+		base.animation["ani_bat_fly"].speed = newSpeed;
 	}
 
 	private void NextMessage()
@@ -131,11 +130,11 @@ public class Helper : MonoBehaviour
 		this.activeMessage = this.messages.Dequeue();
 		this.contFullMessage.text = this.activeMessage + "\n";
 		this.displayString = string.Empty;
-		bool flag = this.isByHelper.Dequeue();
-		Transform transform = this.objects3D.Dequeue();
+		bool isHelperMessage = this.isByHelper.Dequeue();
+		Transform messageObject = this.objects3D.Dequeue();
 		this.isEnemySpeech = this.isArrows.Dequeue();
 		this.isRight = this.isFromRight.Dequeue();
-		if (flag)
+		if (isHelperMessage)
 		{
 			if (this.isActiveByHelper)
 			{
@@ -152,29 +151,29 @@ public class Helper : MonoBehaviour
 				SoundMaster.PlayEffectAfter(0f, this.soundBatMoveIn, base.transform.position);
 			}
 			this.isActiveByHelper = true;
-			if (transform)
+			if (messageObject)
 			{
 				// Square side is a quarter of screen height. At 720 px high that is 180, with y =
 				// 720*0.75*0.5-100 = 170.
-				this.active3DObj = new GUI3DObject(transform, new Rect(((float)Screen.width - (float)Screen.height * Helper.objectScreenSize) * 0.5f, (float)Screen.height * (1f - Helper.objectScreenSize) * 0.5f - 100f, (float)Screen.height * Helper.objectScreenSize, (float)Screen.height * Helper.objectScreenSize), AlignmentTypes.LowerCenter, 3f);
+				this.active3DObj = new GUI3DObject(messageObject, new Rect((Screen.width - Screen.height * Helper.objectScreenSize) * 0.5f, Screen.height * (1f - Helper.objectScreenSize) * 0.5f - 100f, Screen.height * Helper.objectScreenSize, Screen.height * Helper.objectScreenSize), AlignmentTypes.LowerCenter, 3f);
 				this.active3DObj.transform.gameObject.AddComponent<Rotator>().axis = new Vector3(0f, 0f, -1f);
 				this.active3DObj.transform.Rotate(new Vector3(-15f, 0f, -15f), Space.Self);
-				Vector3 vector = Screen.WorldToScreenPoint(this.active3DObj.transform.renderer.bounds.center);
+				Vector3 center = Screen.WorldToScreenPoint(this.active3DObj.transform.renderer.bounds.center);
 				// The background is twice the object size and centred on its bounds. Subtracting
 				// from Screen.height turns the point's y into GUI coordinates, which run downward.
-				Rect position = new Rect(vector.x - Helper.objectScreenSize * (float)Screen.height, (float)Screen.height - vector.y - Helper.objectScreenSize * (float)Screen.height, 2f * Helper.objectScreenSize * (float)Screen.height, 2f * Helper.objectScreenSize * (float)Screen.height);
+				Rect position = new Rect(center.x - Helper.objectScreenSize * Screen.height, Screen.height - center.y - Helper.objectScreenSize * Screen.height, 2f * Helper.objectScreenSize * Screen.height, 2f * Helper.objectScreenSize * Screen.height);
 				this.obj3DBackground = new GUI3DPanel(position, 7f, this.matObjBack);
 				if (this.isEnemySpeech)
 				{
 					// The arrows are placed while parented to the camera, so they take the
 					// prefab's local rotation in camera space. They are then moved under the
 					// portrait so they turn with it.
-					Transform transform2 = UnityEngine.Object.Instantiate(this.effectRedArrows) as Transform;
-					transform2.parent = Camera.main.transform;
-					transform2.position = this.active3DObj.transform.renderer.bounds.center;
-					transform2.localRotation = this.effectRedArrows.rotation;
-					transform2.localScale = this.active3DObj.transform.localScale;
-					transform2.parent = this.active3DObj.transform;
+					Transform arrows = UnityEngine.Object.Instantiate(this.effectRedArrows) as Transform;
+					arrows.parent = Camera.main.transform;
+					arrows.position = this.active3DObj.transform.renderer.bounds.center;
+					arrows.localRotation = this.effectRedArrows.rotation;
+					arrows.localScale = this.active3DObj.transform.localScale;
+					arrows.parent = this.active3DObj.transform;
 				}
 			}
 			else
@@ -195,63 +194,61 @@ public class Helper : MonoBehaviour
 				base.StartCoroutine("UpdateDisplayText", 0f);
 			}
 			this.isActiveByHelper = false;
-			if (transform)
+			if (messageObject)
 			{
-				Rect rect = new Rect((float)Screen.width * 0.5f - 512f, 10f, Helper.unitSize, Helper.unitSize);
-				Vector3 vector2 = new Vector3(-18f, 0f, -30f);
+				Rect rect = new Rect(Screen.width * 0.5f - 512f, 10f, Helper.unitSize, Helper.unitSize);
+				Vector3 tilt = new Vector3(-18f, 0f, -30f);
 				if (!this.isEnemySpeech)
 				{
-					rect.y = (float)Screen.height - Helper.unitSize;
-					vector2.x = 5f;
+					rect.y = Screen.height - Helper.unitSize;
+					tilt.x = 5f;
 				}
 				else if (this.isRight)
 				{
 					// The tilt scales with aspect ratio. At 16:9 it is about ±5.3°, and its sign
 					// is mirrored for the right side.
-					vector2.y = -3f * (float)Screen.width / (float)Screen.height;
+					tilt.y = -3f * Screen.width / Screen.height;
 				}
 				else
 				{
-					vector2.y = 3f * (float)Screen.width / (float)Screen.height;
+					tilt.y = 3f * Screen.width / Screen.height;
 				}
 				if (this.isRight)
 				{
-					rect.x = (float)Screen.width * 0.5f + 512f - Helper.unitSize;
-					vector2.z = 30f;
+					rect.x = Screen.width * 0.5f + 512f - Helper.unitSize;
+					tilt.z = 30f;
 				}
-				this.active3DObj = new GUI3DObject(transform, rect, AlignmentTypes.LowerCenter, 3f);
+				this.active3DObj = new GUI3DObject(messageObject, rect, AlignmentTypes.LowerCenter, 3f);
 				if (!Global.isHealthBars)
 				{
-					Renderer[] componentsInChildren = this.active3DObj.transform.GetComponentsInChildren<Renderer>();
-					foreach (Renderer renderer in componentsInChildren)
+					foreach (Renderer renderer in this.active3DObj.transform.GetComponentsInChildren<Renderer>())
 					{
 						renderer.material.color = Color.white;
 					}
 				}
-				ParticleSystem[] componentsInChildren2 = this.active3DObj.transform.GetComponentsInChildren<ParticleSystem>();
-				foreach (ParticleSystem particleSystem in componentsInChildren2)
+				foreach (ParticleSystem particleSystem in this.active3DObj.transform.GetComponentsInChildren<ParticleSystem>())
 				{
 					particleSystem.gameObject.SetActive(false);
 				}
-				SkinnedMeshRenderer componentInChildren = this.active3DObj.transform.GetComponentInChildren<SkinnedMeshRenderer>();
-				if (componentInChildren)
+				SkinnedMeshRenderer skinnedMesh = this.active3DObj.transform.GetComponentInChildren<SkinnedMeshRenderer>();
+				if (skinnedMesh)
 				{
 					this.active3DObj.transform.animation.Play("aniWait");
-					this.active3DObj.transform.Rotate(new Vector3(0f, vector2.z, 0f), Space.Self);
-					this.active3DObj.transform.Rotate(new Vector3(vector2.x * 2f, 0f, 0f), Space.World);
+					this.active3DObj.transform.Rotate(new Vector3(0f, tilt.z, 0f), Space.Self);
+					this.active3DObj.transform.Rotate(new Vector3(tilt.x * 2f, 0f, 0f), Space.World);
 					// Bounds come from the source model, not the copy. For example, with size.z 2
 					// the height is 200/2*2 = 200 and y = 200-200+10 = 10. The background then
 					// becomes a 600x600 square starting 200 px up and left.
-					componentInChildren = transform.GetComponentInChildren<SkinnedMeshRenderer>();
-					rect.height = Helper.unitSize / componentInChildren.bounds.size.z * 2f;
+					skinnedMesh = messageObject.GetComponentInChildren<SkinnedMeshRenderer>();
+					rect.height = Helper.unitSize / skinnedMesh.bounds.size.z * 2f;
 					rect.y = Helper.unitSize - rect.height + 10f;
 					this.active3DObj.position = rect;
 					rect = new Rect(rect.x - Helper.unitSize, -Helper.unitSize, 3f * Helper.unitSize, 3f * Helper.unitSize);
 				}
 				else
 				{
-					this.active3DObj.transform.Rotate(vector2, Space.Self);
-					Vector3 size = transform.renderer.bounds.size;
+					this.active3DObj.transform.Rotate(tilt, Space.Self);
+					Vector3 size = messageObject.renderer.bounds.size;
 					// Tall non-skinned enemies are pushed down. For example, size.y 1.5 gives y =
 					// 200*0.5+10 = 110.
 					if (this.isEnemySpeech && size.y > 1f)
@@ -259,21 +256,21 @@ public class Helper : MonoBehaviour
 						rect.y = Helper.unitSize * (size.y - 1f) + 10f;
 						this.active3DObj.position = rect;
 					}
-					Vector3 vector3 = Screen.WorldToScreenPoint(this.active3DObj.transform.renderer.bounds.center);
-					rect = new Rect(vector3.x - Helper.unitSize, (float)Screen.height - vector3.y - Helper.unitSize, 2f * Helper.unitSize, 2f * Helper.unitSize);
+					Vector3 center = Screen.WorldToScreenPoint(this.active3DObj.transform.renderer.bounds.center);
+					rect = new Rect(center.x - Helper.unitSize, Screen.height - center.y - Helper.unitSize, 2f * Helper.unitSize, 2f * Helper.unitSize);
 				}
 				this.obj3DBackground = new GUI3DPanel(rect, 7f, this.matObjBack);
 				// A wrapper copies the portrait's old local pose plus a 90° X turn, and the
 				// portrait is moved under it, so aniWait plays inside that turned frame.
 				if (this.active3DObj.transform.animation && this.active3DObj.transform.animation["aniWait"])
 				{
-					GameObject gameObject = new GameObject("tempFromHelperCS");
-					gameObject.transform.parent = this.active3DObj.transform.parent;
-					gameObject.transform.localPosition = this.active3DObj.transform.localPosition;
-					gameObject.transform.localRotation = this.active3DObj.transform.localRotation;
-					gameObject.transform.Rotate(new Vector3(90f, 0f, 0f), Space.Self);
-					gameObject.transform.localScale = this.active3DObj.transform.localScale;
-					this.active3DObj.transform.parent = gameObject.transform;
+					GameObject wrapper = new GameObject("tempFromHelperCS");
+					wrapper.transform.parent = this.active3DObj.transform.parent;
+					wrapper.transform.localPosition = this.active3DObj.transform.localPosition;
+					wrapper.transform.localRotation = this.active3DObj.transform.localRotation;
+					wrapper.transform.Rotate(new Vector3(90f, 0f, 0f), Space.Self);
+					wrapper.transform.localScale = this.active3DObj.transform.localScale;
+					this.active3DObj.transform.parent = wrapper.transform;
 					this.active3DObj.transform.animation.Play("aniWait");
 				}
 			}
@@ -407,8 +404,8 @@ public class Helper : MonoBehaviour
 	private void HideHelper()
 	{
 		this.activeMessage = null;
-		this.OnGui = (VoidFunction)Delegate.Remove(this.OnGui, new VoidFunction(this.GUIDrawFilm));
-		this.OnUpdate = (VoidFunction)Delegate.Remove(this.OnUpdate, new VoidFunction(this.CheckKeyPress));
+		this.OnGui -= this.GUIDrawFilm;
+		this.OnUpdate -= this.CheckKeyPress;
 		this.panelBottom.Destroy();
 		this.panelTop.Destroy();
 		// Control returns 0.31 s after the letterbox closes. If control is still held afterwards,
@@ -535,7 +532,7 @@ public class Helper : MonoBehaviour
 	/// <summary>
 	/// Button width grows with the translated label, at 15 px per character plus 40.
 	/// </summary>
-	private static Vector2 buttonSize = new Vector2((float)(Helper.lng_next.Length * 15 + 40), 40f);
+	private static Vector2 buttonSize = new Vector2(Helper.lng_next.Length * 15 + 40, 40f);
 
 	public static Helper activeHelper = null;
 }
