@@ -24,7 +24,7 @@ public class Menu : MonoBehaviour
 	Vector2 menuPos;	
 	static Vector2 buttonSize = new Vector2(260, 40);
 	// расстояние между кнопками 
-	static float buttonMarginHorizontal = 260 + 42;
+	static float buttonMarginHorizontal = buttonSize.x + 42;
 	float aniButtonWait = 0.2f;
     [HideInInspector]
 	public bool isShowGUI = true;		// true - gui виден или не заблокирован
@@ -136,7 +136,7 @@ public class Menu : MonoBehaviour
 			// Achievements with zero or negative difficulty are never shown.
 			if (achieveAdd.GetDifficult()<=0)
 				continue;
-			inport = achieveAdd.GetInportance()*1;
+			inport = achieveAdd.GetInportance();
 			if (achieveAdd.type == AchieveTypes.basicWorld)
 			{
 				while (achievements.ContainsKey(inport)) inport += 0.01f;

@@ -159,11 +159,11 @@ public class MenuFeedback : MenuGame
 			file.Flush();
 			file.Close();
 			
-			MenuInfo.Create(lng_noteSaved,((Global.activeObj as MonoBehaviour)).gameObject, messageGUIDepth, delegate { return; });
+			MenuInfo.Create(lng_noteSaved, Global.activeObj.gameObject, messageGUIDepth, delegate { return; });
 		}
 		catch (System.Exception ex)
 		{
-			MenuInfo.Create(ex.Message,((Global.activeObj as MonoBehaviour)).gameObject, messageGUIDepth, delegate { return; });
+			MenuInfo.Create(ex.Message, Global.activeObj.gameObject, messageGUIDepth, delegate { return; });
 		}
 		// The note is cleared even when writing throws, after the error message is shown.
 		noteText = string.Empty;
@@ -181,7 +181,7 @@ public class MenuFeedback : MenuGame
 		else
 		{
 			noteText = string.Empty;
-			MenuInfo.Create(lng_noteSended, ((Global.activeObj as MonoBehaviour)).gameObject, messageGUIDepth, delegate { return; });
+			MenuInfo.Create(lng_noteSended, Global.activeObj.gameObject, messageGUIDepth, delegate { return; });
 			
 			CloseMenu();
 		}

@@ -95,12 +95,12 @@ public class MenuGame : MonoBehaviour
 
 		// The copied ceil is re-oriented so it faces the same way as the portrait's parent
 		// forward, independent of the model's tilt.
-		Transform bb = Instantiate(ceil.transform) as Transform;
-		bb.parent = foto.transform;
-		bb.renderer.material.shader = Shader.Find("Unlit/Transparent");
-		bb.localPosition = Vector3.zero;
-		bb.localScale = Vector3.one;
-		bb.localRotation = Quaternion.LookRotation(foto.transform.InverseTransformDirection(foto.transform.parent.TransformDirection(Vector3.forward)),
+		Transform ceilCopy = Instantiate(ceil.transform) as Transform;
+		ceilCopy.parent = foto.transform;
+		ceilCopy.renderer.material.shader = Shader.Find("Unlit/Transparent");
+		ceilCopy.localPosition = Vector3.zero;
+		ceilCopy.localScale = Vector3.one;
+		ceilCopy.localRotation = Quaternion.LookRotation(foto.transform.InverseTransformDirection(foto.transform.parent.TransformDirection(Vector3.forward)),
 													foto.transform.InverseTransformDirection(Vector3.up));
 
 		// Particle systems are stripped from the copy so effects do not play inside the menu.

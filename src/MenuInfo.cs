@@ -44,8 +44,8 @@ public class MenuInfo : MonoBehaviour
 
 	public static void CreateForTime(string message, float showTime, int GUIDepth)
 	{
-        MenuInfo lib = Create(message, Global.activeObj.gameObject, GUIDepth, delegate { return; });
-		lib.StartCoroutine(lib.DestroyMenuAfter(showTime));
+        MenuInfo menu = Create(message, Global.activeObj.gameObject, GUIDepth, delegate { return; });
+		menu.StartCoroutine(menu.DestroyMenuAfter(showTime));
 	}
 
 	IEnumerator DestroyMenuAfter(float waitTime)

@@ -79,9 +79,7 @@ public class MenuLoad : MenuGame {
 		}
 		else {
 			SetPauseState(false);
-			Unit unit;
-			Transform s = Menu.instance.showMeshes[Random.Range(0, Menu.instance.showMeshes.Length)];
-			unit = s.GetComponent<Unit>();
+			Unit unit = Menu.instance.showMeshes[Random.Range(0, Menu.instance.showMeshes.Length)].GetComponent<Unit>();
 			unit.startObjectDirection = Vector3.up;
 			unit.LoadTranslates();
 			CreateFoto(unit);
@@ -287,8 +285,7 @@ public class MenuLoad : MenuGame {
 		Engine.DoNotLoadFromStream();
 		GUI3DText.currentShow = 10;
 		GUIBigLabel.Show(0, ClientSQL.GetTranslate("Загрузка"), false);
-		Object instance = Object.Instantiate(Defaults.instance.fadeEffect);
-		FadeOutIn fadeEffect = instance as FadeOutIn;
+		FadeOutIn fadeEffect = Object.Instantiate(Defaults.instance.fadeEffect) as FadeOutIn;
 		fadeEffect.isPlayOut = false;
 		// The level is loaded only after the fade has played for its full duration.
 		yield return new WaitForSeconds(fadeEffect.playTime);

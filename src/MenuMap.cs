@@ -37,13 +37,12 @@ public class MenuMap : MenuGame {
 		GUI.enabled = Hero.activeHero.lifePart > 0;
 		if (GUI.Button(new Rect(menuPos.x + 20, menuPos.y + 40, buttonSize.x, buttonSize.y),  lng_restore)) CloseMenuMap ();
 		GUI.enabled = true;
-		GUI.enabled = true;
 	}
 
 	// переопределим закрытие меню
 	public override void CloseMenu () {
 		DestroyMenuMap();
-		((Engine)Engine.activeObject).gameObject.AddComponent < MenuGame > ();
+		Engine.activeObject.gameObject.AddComponent < MenuGame > ();
 	}
 
 	public virtual void CloseMenuMap () {

@@ -120,10 +120,10 @@ public class MenuOptions : MenuGame {
 		GUI.Label(labelRect, lng_video, textStyle);
 		rect.y += lineHeight;
 		rect.width = buttonSize.x * 1.53f;
-		var t = Joystick.SelectionGrid(rect, options.qualityLevel, lng_videoQualities, lng_videoQualities.Length, "optionsGraphics");
-		if (options.qualityLevel != t) {
+		int quality = Joystick.SelectionGrid(rect, options.qualityLevel, lng_videoQualities, lng_videoQualities.Length, "optionsGraphics");
+		if (options.qualityLevel != quality) {
 			SoundMaster.PlayUISound(Defaults.instance.soundButtonPress);
-			options.qualityLevel = t;
+			options.qualityLevel = quality;
 		}
 
 		// Показывать расчерченное поле

@@ -115,15 +115,13 @@ public class MenuResolution : MonoBehaviour {
 	        currentResNumber = selNum;
 	    }
         
-		string isWindowed = lng_isWindowed;
-		
 		GUIStyle label = GUI.skin.GetStyle("MenuLabel");
 		float labelW;
-		label.CalcMinMaxWidth( new GUIContent(isWindowed), out labelW, out labelW);
+		label.CalcMinMaxWidth( new GUIContent(lng_isWindowed), out labelW, out labelW);
 		
 		
 		r = new Rect((Screen.width - labelW - 20 - 40) * 0.5f,  pos.y + 450, labelW, 64);
-		GUI.Label(r, isWindowed, label);
+		GUI.Label(r, lng_isWindowed, label);
 		
 		r = new Rect(r.xMax + 20, r.y - 12, 40, 40);
 		GUI.SetNextControlName("resWindowed");
